@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Landing zone trigger; a Player touch counts as a win only after the rating call has armed it.
+/// </summary>
+public class GameStatus : MonoBehaviour
+{
+
+	private bool LandingStatus;
+	private GameObject gameManager;
+
+	void Awake ()
+	{
+		gameManager = GameObject.Find ("GameManager");
+	}
+
+	void OnTriggerEnter (Collider other)
+	{
+		if (other.gameObject.tag == "Player" && LandingStatus) {
+			GameCondition condtion;
+
+			condtion.status = GameManager.GameStatus.Win;
+			condtion.information = null;
+
+			// information stays null on a win; only the Lose path reads it.
+			gameManager.BroadcastMessage ("GlobalBroadCastReceiver", condtion);
+		}
+
+	}
+
+	public void BordCastReceiver (bool status)
+	{
+		LandingStatus = status;
+	}
+
+}
