@@ -40,9 +40,6 @@ public class GameManager : MonoBehaviour
 		audio = GetComponent<AudioSource> ();
 		timeText = GameObject.Find ("Time").GetComponent<Text> ();
 		timeText.text = "Time :" + localTime.ToString ("D2");
-		// Level is forced to 1 here, before Instantiate_Level reads it, so the level prefab
-		// spawned is always levels[0].
-		PlayerPrefs.SetInt ("Level", 1);
 		Instantiate_Level ();
 		AdmobAd.Instance ().LoadInterstitialAd (true);
 	}
