@@ -9,7 +9,7 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public static class Program
 {
-	public const float Step = 0.125f;
+	const float Step = 0.125f;
 	static Animation cameraAnimation;
 	static GameObject help, loading, pauseDialogs;
 	static TiltInput tilt;
