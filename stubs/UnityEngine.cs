@@ -230,11 +230,6 @@ namespace UnityEngine
 			return gameObject.GetComponent<T> ();
 		}
 
-		public T GetComponentInChildren<T> ()
-		{
-			return gameObject.GetComponentInChildren<T> ();
-		}
-
 		public void BroadcastMessage (string method, object value = null)
 		{
 			gameObject.BroadcastMessage (method, value);
