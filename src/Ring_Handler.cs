@@ -39,8 +39,8 @@ public class Ring_Handler : MonoBehaviour
 		AeroplaneController.scoreBoard.localScore = localScoreCount;
 		score.text = string.Format ("Rings Cleared:{0}/{1}\nVelocity:{3}\nAltitude:{4}\n{2}", AeroplaneController.scoreBoard.localScore, AeroplaneController.scoreBoard.totalScore, AeroplaneController.scoreBoard.message, AeroplaneController.scoreBoard.velocity, AeroplaneController.scoreBoard.altitude);
 
-		// Half the rings ends the course, e.g. 5 of 10, or 3 of 7 after integer division; later
-		// passes send StarsRating again.
+		// Half the rings ends the course, e.g. 5 of 10, or 3 of 7 after integer division; no
+		// further ring is lit.
 		if (localScoreCount >= totalRings / 2) {
 			//rating
 			gameManager.BroadcastMessage ("StarsRating", Targettime);

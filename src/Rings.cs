@@ -8,7 +8,7 @@ public class Rings : MonoBehaviour
 	private bool broadCast;
 	private Material materialColor;
 
-	private bool active = true;
+	private bool active;
 
 	void Awake ()
 	{

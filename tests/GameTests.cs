@@ -140,6 +140,8 @@ public class GameTests
 	public void RingCourseCountsEachRingOnceLightsTheNextAndAsksForTheRating ()
 	{
 		StartLevel (1);
+		Play ("ring 2");
+		Assert.StartsWith ("Rings Cleared:0/4", Get<Text> ("Score").text);
 		Play ("ring 1", "ring 1");
 		Assert.StartsWith ("Rings Cleared:1/4", Get<Text> ("Score").text);
 		Assert.Equal (new Color (0, 1, 0), Get<Renderer> ("prs_1").material.color);
@@ -154,11 +156,11 @@ public class GameTests
 	[Fact]
 	public void StarRatingFallsAtItsBounds ()
 	{
-		StartLevel (2);
-		Assert.Equal ("3", LastLine (Play ("wait 40", "ring 1", "ring 2")));
-		Assert.Equal ("2", LastLine (Play ("wait 10", "ring 3")));
-		Assert.Equal ("1", LastLine (Play ("wait 10", "ring 4")));
-		Assert.Equal ("0", LastLine (Play ("wait 1", "ring 5")));
+		Func<int, string> rating = seconds => {
+			StartLevel (2);
+			return LastLine (Play ("wait " + seconds, "ring 1", "ring 2"));
+		};
+		Assert.Equal (("3", "2", "1", "0"), (rating (40), rating (50), rating (60), rating (61)));
 	}
 
 	[Fact]
