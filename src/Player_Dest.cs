@@ -85,7 +85,7 @@ public class Player_Dest : MonoBehaviour
 		for (int i = 1; i < planeParts.Length; i++) {
 			Rigidbody temp = planeParts [i].AddComponent<Rigidbody> ();
 			planeParts [i].AddComponent<BoxCollider> ();
-			temp.AddExplosionForce (0.3f, planeParts [i].transform.localPosition, 0.4f);
+			temp.AddExplosionForce (0.3f, planeParts [i].transform.position, 0.4f);
 			
 		}
 		// The delay lets the debris scatter before the loss is reported and the flying cameras are

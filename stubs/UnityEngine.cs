@@ -249,6 +249,11 @@ namespace UnityEngine
 		Transform parentTransform;
 		public Vector3 localPosition, eulerAngles;
 
+		// No rotation or scale in the stand-in: the world position adds up the local ones.
+		public Vector3 position {
+			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
+		}
+
 		public Transform parent {
 			get { return parentTransform; }
 			set {
@@ -474,6 +479,11 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 			this.z = z;
+		}
+
+		public static Vector3 operator + (Vector3 a, Vector3 b)
+		{
+			return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
 		}
 
 		public static Vector3 operator * (Vector3 v, float d)
