@@ -147,10 +147,10 @@ public static class Program
 				Console.WriteLine ("Unknown command: " + line);
 				break;
 			}
+			Engine.Frame (0);
 		} catch (Exception e) {
 			Console.WriteLine ("Error: " + e.GetBaseException ().Message);
 		}
-		Engine.Frame (0);
 	}
 
 	static bool IsNumber (string word)

@@ -31,8 +31,8 @@ public class MainMenu : MonoBehaviour
 		soundIcon = GameObject.Find ("Sound").GetComponent<Image> ();
 		buttonContainer = GameObject.Find ("ButtonContainer");
 		SetAudioControl ();
-		// Enables the first Unlock buttons in ButtonContainer order, so Unlock must not exceed
-		// that child count.
+		// Enables the first Unlock buttons in ButtonContainer order; an Unlock past the last
+		// level (11 once level 10 is won) enables them all.
 		UnlockLevels (PlayerPrefs.GetInt ("Unlock", 1));
 		GameObject.Find (PlayerPrefs.GetInt ("Level", 1).ToString ()).transform.GetChild (0).gameObject.SetActive (false);
 		PlayerPrefs.SetInt ("Level", 1);
@@ -99,7 +99,7 @@ public class MainMenu : MonoBehaviour
 
 	private void UnlockLevels (int Levels)
 	{
-		for (int i = 0; i < Levels; i++) {
+		for (int i = 0; i < Levels && i < buttonContainer.transform.childCount; i++) {
 			buttonContainer.transform.GetChild (i).GetComponent<Button> ().interactable = true;
 		}
 	}

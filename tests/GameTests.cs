@@ -178,6 +178,9 @@ public class GameTests
 		Play ("ring 1", "ring 2", "ring 3", "ring 4", "ring 5", "ring 6", "land");
 		Assert.Equal (11, PlayerPrefs.GetInt ("Unlock", 1));
 		Assert.Null (GameObject.Find ("Next"));
+		Play ("main menu");
+		Assert.True (Get<Button> ("10").interactable);
+		Assert.Equal ((true, 1), (Highlighted (1), PlayerPrefs.GetInt ("Level", 1)));
 	}
 
 	[Fact]
