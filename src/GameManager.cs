@@ -44,10 +44,10 @@ public class GameManager : MonoBehaviour
 		AdmobAd.Instance ().LoadInterstitialAd (true);
 	}
 
-	public void GlobalBroadCastReceiver (GameCondition condtion)
+	public void GlobalBroadCastReceiver (GameCondition condition)
 	{
 
-		if (condtion.status == GameStatus.Win && !decision) {
+		if (condition.status == GameStatus.Win && !decision) {
 			audio.PlayOneShot (clips [0]);
 			UserInterfaceHandler (true);
 			// Unlock only moves forward: with Unlock 3 and Level 2 it stays 3, with Unlock 2 and
@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt ("Unlock", (PlayerPrefs.GetInt ("Unlock", 1) <= PlayerPrefs.GetInt ("Level", 1)) ? (PlayerPrefs.GetInt ("Level", 1) + 1) : PlayerPrefs.GetInt ("Unlock", 1));
 			print ("Victory");
 		}
-		if (condtion.status == GameStatus.Lose && !decision) {
+		if (condition.status == GameStatus.Lose && !decision) {
 			UserInterfaceHandler (false);
 			audio.PlayOneShot (clips [1]);
 			print ("lose");
@@ -66,8 +66,8 @@ public class GameManager : MonoBehaviour
 		Destroy (GameObject.Find ("Player"));
 		Destroy (GameObject.Find ("Cameras"));
 		DestructionCamera.SetActive (true);
-		if (condtion.status == GameStatus.Lose) {
-			condtion.information.GetComponentInChildren<ParticleSystem> ().Play (true);
+		if (condition.status == GameStatus.Lose) {
+			condition.information.GetComponentInChildren<ParticleSystem> ().Play (true);
 		}
 	}
 

@@ -17,13 +17,13 @@ public class GameStatus : MonoBehaviour
 	void OnTriggerEnter (Collider other)
 	{
 		if (other.gameObject.tag == "Player" && LandingStatus) {
-			GameCondition condtion;
+			GameCondition condition;
 
-			condtion.status = GameManager.GameStatus.Win;
-			condtion.information = null;
+			condition.status = GameManager.GameStatus.Win;
+			condition.information = null;
 
 			// information stays null on a win; only the Lose path reads it.
-			gameManager.BroadcastMessage ("GlobalBroadCastReceiver", condtion);
+			gameManager.BroadcastMessage ("GlobalBroadCastReceiver", condition);
 		}
 
 	}

@@ -15,8 +15,8 @@ public class MainMenu : MonoBehaviour
 	private int helpIndex;
 	public GameObject inhouse;
 
-	private GameObject Hnext;
-	private GameObject Hprevious;
+	private GameObject helpNext;
+	private GameObject helpPrevious;
 
 	/// <summary>
 	/// Level buttons are GameObjects named "1", "2", ...; child 0 of each is the selection
@@ -119,13 +119,13 @@ public class MainMenu : MonoBehaviour
 		Dialog.SetActive (true);
 		// helpIndex persists between openings, so help reopens on the last page viewed.
 		Dialog.transform.GetChild (helpIndex).gameObject.SetActive (true);
-		Hprevious = ((Hprevious == null) ? GameObject.Find ("Previous") : Hprevious);
-		Hprevious.SetActive ((helpIndex == 0) ? false : true);
+		helpPrevious = ((helpPrevious == null) ? GameObject.Find ("Previous") : helpPrevious);
+		helpPrevious.SetActive ((helpIndex == 0) ? false : true);
 	}
 
 	public void OnHelpNext (GameObject nextButton)
 	{
-		Hnext = ((Hnext == null) ? nextButton : Hnext);
+		helpNext = ((helpNext == null) ? nextButton : helpNext);
 		interfaceAudio.PlayOneShot (interfaceClips [0]);
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (false);
 		helpIndex++;
@@ -133,22 +133,22 @@ public class MainMenu : MonoBehaviour
 		// Pages run from index 0 to 4; Next hides on page 4 so helpIndex cannot pass the last
 		// page.
 		nextButton.SetActive ((helpIndex >= 4) ? false : true);
-		Hprevious = ((Hprevious == null) ? GameObject.Find ("Previous") : Hprevious);
-		Hprevious.SetActive ((helpIndex == 0) ? false : true);
+		helpPrevious = ((helpPrevious == null) ? GameObject.Find ("Previous") : helpPrevious);
+		helpPrevious.SetActive ((helpIndex == 0) ? false : true);
 
 	}
 
 	public void OnHelpPrevious (GameObject previousButton)
 	{
-		Hprevious = ((Hprevious == null) ? previousButton : Hprevious);
+		helpPrevious = ((helpPrevious == null) ? previousButton : helpPrevious);
 		interfaceAudio.PlayOneShot (interfaceClips [0]);
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (false);
 		helpIndex--;
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (true);
 		previousButton.SetActive ((helpIndex == 0) ? false : true);
-		// Hnext is set only by OnHelpNext, and Previous is only shown after Next has been pressed
+		// helpNext is set only by OnHelpNext, and Previous is only shown after Next has been pressed
 		// at least once.
-		Hnext.SetActive ((helpIndex == 4) ? false : true);
+		helpNext.SetActive ((helpIndex == 4) ? false : true);
 	}
 
 	public void OnExitHelp (GameObject helpDialog)

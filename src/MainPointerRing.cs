@@ -12,10 +12,10 @@ public class MainPointerRing : MonoBehaviour
 	public int childCount;
 
 
-	public void e_genrateRings (Vector3 localPostion, Quaternion localRotation)
+	public void e_genrateRings (Vector3 localPosition, Quaternion localRotation)
 	{
 		childCount++;
-		GameObject prs_Instance = Instantiate (ring_Model, localPostion, localRotation) as GameObject;
+		GameObject prs_Instance = Instantiate (ring_Model, localPosition, localRotation) as GameObject;
 		prs_Instance.name = "prs_" + childCount;
 		prs_Instance.transform.parent = transform.parent.transform;
 

@@ -83,9 +83,9 @@ public class Player_Dest : MonoBehaviour
 		planeParts [0].AddComponent<Rigidbody> ();
 		planeParts [0].AddComponent<BoxCollider> ();
 		for (int i = 1; i < planeParts.Length; i++) {
-			Rigidbody temp = planeParts [i].AddComponent<Rigidbody> ();
+			Rigidbody partBody = planeParts [i].AddComponent<Rigidbody> ();
 			planeParts [i].AddComponent<BoxCollider> ();
-			temp.AddExplosionForce (0.3f, planeParts [i].transform.position, 0.4f);
+			partBody.AddExplosionForce (0.3f, planeParts [i].transform.position, 0.4f);
 			
 		}
 		// The delay lets the debris scatter before the loss is reported and the flying cameras are
