@@ -97,7 +97,7 @@ public class Player_Dest : MonoBehaviour
 	{
 		planeParts [0].transform.parent = DestructionCamera.transform;
 		planeParts [0].transform.localPosition = new Vector3 (0, -2.5f, 9.5f);
-		planeParts [0].transform.eulerAngles = new Vector3 (0, 0, 0);
+		planeParts [0].transform.eulerAngles = Vector3.zero;
 		// Kinematic so the body holds the fixed pose in front of the camera instead of falling.
 		planeParts [0].GetComponent<Rigidbody> ().isKinematic = true;
 		GameCondition condition;

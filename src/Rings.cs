@@ -21,7 +21,7 @@ public class Rings : MonoBehaviour
 			LocalBroadCastSender ();
 
 			// Turns green to mark the ring as passed.
-			materialColor.color = new Color (0, 1, 0);
+			materialColor.color = Color.green;
 			broadCast = true;
 		}
 	}

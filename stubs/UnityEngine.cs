@@ -501,6 +501,7 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public static Color black = new Color (0, 0, 0);
+		public static Color green = new Color (0, 1, 0);
 
 		public Color (float r, float g, float b, float a = 1)
 		{
