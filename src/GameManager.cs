@@ -77,12 +77,11 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void StarsRating (int targetTime)
 	{
-		int time = localTime;
-		if (time <= targetTime) {
+		if (localTime <= targetTime) {
 			rating = 3;
-		} else if (Mathf.Abs (time - targetTime) <= 10) {
+		} else if (Mathf.Abs (localTime - targetTime) <= 10) {
 			rating = 2;
-		} else if (Mathf.Abs (time - targetTime) <= 20) {
+		} else if (Mathf.Abs (localTime - targetTime) <= 20) {
 			rating = 1;
 		} else {
 			rating = 0;
@@ -132,7 +131,7 @@ public class GameManager : MonoBehaviour
 		inhouse.SetActive (false);
 		// Resume restores the player's sound setting instead of unpausing unconditionally, so
 		// muted stays muted.
-		AudioListener.pause = (PlayerPrefs.GetInt ("Volume", 1) == 0) ? true : false;
+		AudioListener.pause = PlayerPrefs.GetInt ("Volume", 1) == 0;
 		dialogs.transform.GetChild (0).gameObject.SetActive (false);
 		dialogs.SetActive (false);
 		Time.timeScale = 1.0f;
@@ -158,7 +157,7 @@ public class GameManager : MonoBehaviour
 		rest.SetActive (false);
 		loading.SetActive (true);
 		inhouse.SetActive (false);
-		AudioListener.pause = (PlayerPrefs.GetInt ("Volume", 1) == 0) ? true : false;
+		AudioListener.pause = PlayerPrefs.GetInt ("Volume", 1) == 0;
 		Time.timeScale = 1.0f;
 		AdmobAd.Instance ().ShowInterstitialAd ();
 		Application.LoadLevel ("GamePlay");
@@ -179,7 +178,7 @@ public class GameManager : MonoBehaviour
 			victory.SetActive (true);
 			victory.transform.GetChild (2).GetComponent<RawImage> ().texture = stars [rating];
 			// Level 10 is treated as the last level, so Next is hidden there.
-			GameObject.Find ("Next").gameObject.SetActive ((PlayerPrefs.GetInt ("Level", 1) == 10) ? false : true);
+			GameObject.Find ("Next").SetActive (PlayerPrefs.GetInt ("Level", 1) != 10);
 		} else {
 			userInterface.transform.GetChild (userInterface.transform.childCount - 1).gameObject.transform.GetChild (1).gameObject.SetActive (true);
 		}

@@ -93,7 +93,7 @@ public class MainMenu : MonoBehaviour
 
 	void SetAudioControl ()
 	{
-		AudioListener.pause = (PlayerPrefs.GetInt ("Volume", 1) == 1) ? false : true;
+		AudioListener.pause = PlayerPrefs.GetInt ("Volume", 1) != 1;
 		soundIcon.sprite = soundSprites [PlayerPrefs.GetInt ("Volume", 1)];
 	}
 
@@ -120,7 +120,7 @@ public class MainMenu : MonoBehaviour
 		// helpIndex persists between openings, so help reopens on the last page viewed.
 		Dialog.transform.GetChild (helpIndex).gameObject.SetActive (true);
 		helpPrevious = ((helpPrevious == null) ? GameObject.Find ("Previous") : helpPrevious);
-		helpPrevious.SetActive ((helpIndex == 0) ? false : true);
+		helpPrevious.SetActive (helpIndex != 0);
 	}
 
 	public void OnHelpNext (GameObject nextButton)
@@ -132,9 +132,9 @@ public class MainMenu : MonoBehaviour
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (true);
 		// Pages run from index 0 to 4; Next hides on page 4 so helpIndex cannot pass the last
 		// page.
-		nextButton.SetActive ((helpIndex >= 4) ? false : true);
+		nextButton.SetActive (helpIndex < 4);
 		helpPrevious = ((helpPrevious == null) ? GameObject.Find ("Previous") : helpPrevious);
-		helpPrevious.SetActive ((helpIndex == 0) ? false : true);
+		helpPrevious.SetActive (helpIndex != 0);
 
 	}
 
@@ -145,10 +145,10 @@ public class MainMenu : MonoBehaviour
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (false);
 		helpIndex--;
 		GameObject.Find ("Help-Background").transform.GetChild (helpIndex).gameObject.SetActive (true);
-		previousButton.SetActive ((helpIndex == 0) ? false : true);
+		previousButton.SetActive (helpIndex != 0);
 		// helpNext is set only by OnHelpNext, and Previous is only shown after Next has been pressed
 		// at least once.
-		helpNext.SetActive ((helpIndex == 4) ? false : true);
+		helpNext.SetActive (helpIndex != 4);
 	}
 
 	public void OnExitHelp (GameObject helpDialog)
